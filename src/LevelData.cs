@@ -1,0 +1,10 @@
+public enum GameType
+{
+	Race,
+	RTMRaceToFinish
+}
+
+public class LevelData
+{
+	public GameType _gameType;
+}

@@ -1,0 +1,7 @@
+using System;
+
+public class StarterPackData
+{
+	public DateTime StarterPackTimerStamp;
+	public bool isBought;
+}
