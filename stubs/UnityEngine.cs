@@ -63,7 +63,8 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears time, coroutines, PlayerPrefs and input.</summary>
 		public static void Reset()
 		{
-			foreach (var go in objects.ToArray()) Object.DestroyImmediate(go);
+			// OnDisable may create objects, such as a singleton that is asked for.
+			while (objects.Count > 0) foreach (var go in objects.ToArray()) Object.DestroyImmediate(go);
 			coroutines.Clear();
 			toDestroy.Clear();
 			now = 0;
@@ -356,12 +357,12 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>World values only: a parent does not move its children.</summary>
+	/// <summary>A parent carries its children's positions; rotations stay each object's own.</summary>
 	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform _parent;
-		public Vector3 position;
+		public Vector3 localPosition;
 		public Vector3 localEulerAngles;
 		public Vector3 localScale = Vector3.one;
 
@@ -371,11 +372,20 @@ namespace UnityEngine
 			set { SetParent(value); }
 		}
 
+		public Vector3 position
+		{
+			get { return _parent == null ? localPosition : _parent.position + localPosition; }
+			set { localPosition = _parent == null ? value : value - _parent.position; }
+		}
+
+		/// <summary>Keeps the world position, as the engine does by default.</summary>
 		public void SetParent(Transform newParent)
 		{
+			Vector3 world = position;
 			if (_parent != null) _parent.children.Remove(this);
 			_parent = newParent;
 			if (newParent != null) newParent.children.Add(this);
+			position = world;
 		}
 
 		public int childCount
