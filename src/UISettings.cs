@@ -62,8 +62,8 @@ public class UISettings : MonoBehaviour {
 		musicControl.value = m;
 		soundEffectControl.value = s;
 
-		masterMixer.SetFloat("musicVol", m);
-		masterMixer.SetFloat("sfxVol", s);
+		SetMusicVolume(m);
+		SetSoundEffectsVolume(s);
 
 		int mute = PlayerPrefs.GetInt("MuteToggle", 0);
 		muteToggle.isOn = ((mute == 1) ? true : false);
