@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class DroneTests : GameTest
+public class DroneTests : GameTest, IDisposable
 {
 	readonly Drone drone;
 	readonly Rigidbody rb;
@@ -31,6 +31,11 @@ public class DroneTests : GameTest
 		hudGO.SetActive(true);
 		// The start countdown hands control over, and the drone speeds up at once.
 		Engine.Run(3.1f);
+	}
+
+	public void Dispose()
+	{
+		Drone.droneSpawned -= OnDroneSpawned;
 	}
 
 	void OnDroneSpawned(Drone d, Drone.DroneMode mode, bool isRespawn)
