@@ -70,6 +70,7 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 	private float windZoneSpeed;
 	private WindSource.WindDirection windZoneDir;
 	private float windMoveX, windMoveY;
+	private int windZoneTweenID;
 	private Vector3 hMove;
 	
 	private float flipMove;
@@ -234,14 +235,14 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 		{
 			// Fades the wind out over 0.5s and only then clears the zone flag, so the drift stops
 			// smoothly instead of snapping.
-			LeanTween.value(gameObject, windZoneSpeed, 0f, 0.5f).setOnUpdate(
+			windZoneTweenID = LeanTween.value(gameObject, windZoneSpeed, 0f, 0.5f).setOnUpdate(
 				(float val) => 
 				{
 					windZoneSpeed = val;
 				}).setOnComplete(() =>
 				{
 					isInsideWindZone = false;
-				}).setEase(LeanTweenType.easeOutQuart);
+				}).setEase(LeanTweenType.easeOutQuart).uniqueId;
 		}
 	}
 
@@ -249,6 +250,7 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 	{
 		if (droneMode == Drone.DroneMode.Normal)
 		{
+			LeanTween.cancel(windZoneTweenID);
 			isInsideWindZone = true;
 			windZoneDir = dir;
 			LeanTween.value(gameObject, 0f, (float) speed, 0.2f).setOnUpdate(
@@ -472,7 +474,7 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 
 	private void StartAccelerate ()
 	{
-		if (canControl && !isAccelerating)
+		if (canControl && (!isAccelerating || isFlipping))
 		{
 			CancelAutoBrake ();
 			if (!isFlipping)

@@ -121,4 +121,38 @@ public class DroneTests : GameTest, IDisposable
 		Engine.Run(1f);
 		Assert.True(rb.position.z > z + 40f);
 	}
+
+	[Fact]
+	public void BrakePressedAndReleasedDuringAFlipLeavesTheDroneAccelerating()
+	{
+		Input.acceleration = new Vector3(0.4f, 0f, 0f);
+		Press(UIMainGame.ButtonType.Flip);
+		// The flip factor fades for 0.5s, then the one-second flip starts.
+		Engine.Run(0.6f);
+		Press(UIMainGame.ButtonType.Brake);
+		hud.ButtonUp((int)UIMainGame.ButtonType.Brake);
+		hud.ButtonUp((int)UIMainGame.ButtonType.Flip);
+		Engine.Run(1.5f);
+		Assert.Equal(DroneController.maxBrakeChargeVal, DroneController.currBrakeChargeVal);
+	}
+
+	[Fact]
+	public void WindOfAZoneEnteredJustAfterLeavingAnotherPushesTheDrone()
+	{
+		Collider body = drone.gameObject.AddComponent<Collider>();
+		GameObject first = new GameObject("Wind");
+		first.AddComponent<WindSource>();
+		WindSource second = new GameObject("Wind").AddComponent<WindSource>();
+		second.speed = WindSource.WindSpeed.High;
+		second.direction = WindSource.WindDirection.Right;
+		first.SendMessage("OnTriggerEnter", body);
+		Engine.Run(0.3f);
+		first.SendMessage("OnTriggerExit", body);
+		Engine.Run(0.1f);
+		second.gameObject.SendMessage("OnTriggerEnter", body);
+		Engine.Run(1f);
+		float x = rb.position.x;
+		Engine.Run(0.5f);
+		Assert.True(rb.position.x > x + 1f, x + " -> " + rb.position.x);
+	}
 }
