@@ -140,14 +140,13 @@ public class DroneTests : GameTest, IDisposable
 	public void WindOfAZoneEnteredJustAfterLeavingAnotherPushesTheDrone()
 	{
 		Collider body = drone.gameObject.AddComponent<Collider>();
-		GameObject first = new GameObject("Wind");
-		first.AddComponent<WindSource>();
+		WindSource first = new GameObject("Wind").AddComponent<WindSource>();
 		WindSource second = new GameObject("Wind").AddComponent<WindSource>();
 		second.speed = WindSource.WindSpeed.High;
 		second.direction = WindSource.WindDirection.Right;
-		first.SendMessage("OnTriggerEnter", body);
+		first.gameObject.SendMessage("OnTriggerEnter", body);
 		Engine.Run(0.3f);
-		first.SendMessage("OnTriggerExit", body);
+		first.gameObject.SendMessage("OnTriggerExit", body);
 		Engine.Run(0.1f);
 		second.gameObject.SendMessage("OnTriggerEnter", body);
 		Engine.Run(1f);
