@@ -426,23 +426,23 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 				case WindSource.WindDirection.Left:
 					// Wind push shrinks as Aerodynamics rises, e.g. at 100 it is 1 - 100/100/2 =
 					// 0.5, half strength.
-					windMoveX = -windZoneSpeed * 7f * (1f - GetAerodynamics () / maxBrakeChargeVal / 2f);
+					windMoveX = -windZoneSpeed * 7f * (1f - GetAerodynamics () / 100f / 2f);
 					break;
 				case WindSource.WindDirection.Right:
-					windMoveX = windZoneSpeed * 7f * (1f - GetAerodynamics () / maxBrakeChargeVal / 2f);
+					windMoveX = windZoneSpeed * 7f * (1f - GetAerodynamics () / 100f / 2f);
 					break;
 				case WindSource.WindDirection.Up:
-					windMoveY = windZoneSpeed * 3f * (1f - GetAerodynamics () / maxBrakeChargeVal / 2f);
+					windMoveY = windZoneSpeed * 3f * (1f - GetAerodynamics () / 100f / 2f);
 					break;
 				case WindSource.WindDirection.Down:
-					windMoveY = -windZoneSpeed * 3f * (1f - GetAerodynamics () / maxBrakeChargeVal / 2f);
+					windMoveY = -windZoneSpeed * 3f * (1f - GetAerodynamics () / 100f / 2f);
 					break;
 			}
 		}
 
 		// X adds input scaled by flipFactor, wind and the flip sidestep; Y adds input divided by
 		// upDownFactor and wind.
-		hMove = new Vector3 (GetMovementXbasedOnInput (InputVector) * Time.fixedDeltaTime * flipFactor + windMoveX * Time.fixedDeltaTime + flipMove * Time.fixedDeltaTime * maxBrakeChargeVal, GetMovementYBasedOnInput (InputVector) * Time.fixedDeltaTime / upDownFactor + windMoveY * Time.fixedDeltaTime, 0f);
+		hMove = new Vector3 (GetMovementXbasedOnInput (InputVector) * Time.fixedDeltaTime * flipFactor + windMoveX * Time.fixedDeltaTime + flipMove * Time.fixedDeltaTime * 100f, GetMovementYBasedOnInput (InputVector) * Time.fixedDeltaTime / upDownFactor + windMoveY * Time.fixedDeltaTime, 0f);
 
 		finalRBPos = rb.position + hMove;
 		
@@ -577,8 +577,7 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 	private float GetBrakeDuration ()
 	{
 		// Brake time is mapped linearly from Handling: 20 gives 2.5s and 100 gives 1s.
-		float brakeDur = VELTEREL_Utilities.GetLinearlyInterpolatedYForX(GetHandling(), brakeDrainFactor, brakeFillFactor, maxBrakeChargeVal, 1f);
-		return brakeDur;
+		return VELTEREL_Utilities.GetLinearlyInterpolatedYForX(GetHandling(), 20f, 2.5f, 100f, 1f);
 	}	
 	
 	private void HaltDrone ()
@@ -680,7 +679,7 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 	private void SetAccelerationMaxTime ()
 	{
 		// Maps Power linearly: 25 gives 4s to full acceleration and 100 gives 2.5s.
-		accFactorMaxTime = VELTEREL_Utilities.GetLinearlyInterpolatedYForX(droneScript.Power, 25f, 4f, maxBrakeChargeVal, brakeFillFactor);
+		accFactorMaxTime = VELTEREL_Utilities.GetLinearlyInterpolatedYForX(droneScript.Power, 25f, 4f, 100f, 2.5f);
 	}
 	
 	private void GetInvertYSettings ()
@@ -756,7 +755,7 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 
 		// Sideways response falls with speed, from 1 at 250 to 0.6 at 500, and is clamped to that
 		// range.
-		float multByMaxSpeedFactor = VELTEREL_Utilities.GetLinearlyInterpolatedYForX(droneScript.GetSpeed(), 250f, 1f, MovementForceFactor, 0.6f);
+		float multByMaxSpeedFactor = VELTEREL_Utilities.GetLinearlyInterpolatedYForX(droneScript.GetSpeed(), 250f, 1f, 500f, 0.6f);
 		multByMaxSpeedFactor = Mathf.Clamp (multByMaxSpeedFactor, 0.6f, 1f);
 		multByMaxSpeedFactor *= GetHandling();
 		return val * multByMaxSpeedFactor * handlingMoveFactor;
@@ -779,7 +778,7 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 	private float GetFlipMoveFactor()
 	{
 		// Higher Handling gives a shorter flip sidestep, and at 100 there is none.
-		return 1.75f * (1 - GetHandling() / maxBrakeChargeVal);
+		return 1.75f * (1 - GetHandling() / 100f);
 	}
 
 	private void PauseDrone ()
@@ -867,7 +866,7 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 	{
 		// Base drag grows with the square of speed, e.g. speed 150 gives (3)^2/100*27.5 = 2.475,
 		// raised to the floor of 8.
-		float temp = Mathf.Pow (curSpeed / minSpeedConst, 2f) / maxBrakeChargeVal * 27.5f;
+		float temp = Mathf.Pow (curSpeed / minSpeedConst, 2f) / 100f * 27.5f;
 		if (temp < 8f)
 		{
 			temp = 8f;
@@ -875,7 +874,7 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 		float hMoveFactor = rb.position.y - lerpedPositionVector.y;
 		// Climbing relative to the smoothed position adds drag and diving removes it, limited to
 		// ±3 and rounded to two decimals; the total never drops below 6.
-		float brake = VELTEREL_Utilities.GetLinearlyInterpolatedYForX (hMoveFactor, -15f, -2.5f, 15f, brakeFillFactor);
+		float brake = VELTEREL_Utilities.GetLinearlyInterpolatedYForX (hMoveFactor, -15f, -2.5f, 15f, 2.5f);
 		brake = Mathf.Clamp (brake, -3f, 3f);
 		brake = (float) Math.Round (brake, 2);
 		temp += brake;
