@@ -381,13 +381,13 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 			else
 			{
 				InputVector = new Vector3(CrossPlatformInputManager.GetAxis("Horizontal"), 0f, CrossPlatformInputManager.GetAxis("Vertical")); 
-				InputVector.z = isInvertYJoystick ? InputVector.z * (-1f) : InputVector.z * 1f;
+				InputVector.z = isInvertYJoystick ? -InputVector.z : InputVector.z;
 				InputVector = GetNormalizedInputVectorForTouchJoystick(InputVector);
 			}
 
 			InputVector = GetLerpedInputVector(InputVector);
 
-			AdjustVerticalSensistivityFactor();
+			AdjustVerticalSensitivityFactor();
 			if (!isPaused && canControl)
 			{
 				InputMovement ();
@@ -407,7 +407,7 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 	#endregion
 	
 	
-	private void AdjustVerticalSensistivityFactor () 
+	private void AdjustVerticalSensitivityFactor () 
 	{
 		upDownFactor = 1.25f;
 	}
@@ -866,10 +866,10 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 	{
 		// Base drag grows with the square of speed, e.g. speed 150 gives (3)^2/100*27.5 = 2.475,
 		// raised to the floor of 8.
-		float temp = Mathf.Pow (curSpeed / minSpeedConst, 2f) / 100f * 27.5f;
-		if (temp < 8f)
+		float drag = Mathf.Pow (curSpeed / minSpeedConst, 2f) / 100f * 27.5f;
+		if (drag < 8f)
 		{
-			temp = 8f;
+			drag = 8f;
 		}
 		float hMoveFactor = rb.position.y - lerpedPositionVector.y;
 		// Climbing relative to the smoothed position adds drag and diving removes it, limited to
@@ -877,13 +877,13 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 		float brake = VELTEREL_Utilities.GetLinearlyInterpolatedYForX (hMoveFactor, -15f, -2.5f, 15f, 2.5f);
 		brake = Mathf.Clamp (brake, -3f, 3f);
 		brake = (float) Math.Round (brake, 2);
-		temp += brake;
+		drag += brake;
 		
-		if (temp < 6f)
+		if (drag < 6f)
 		{
-			temp = 6f;
+			drag = 6f;
 		}
-		rb.drag = temp;
+		rb.drag = drag;
 	}
 	
 	private void CalibrateAccelerometer ()
@@ -897,7 +897,7 @@ public class DroneController : MonoBehaviour, IResetToDefaults
 	
 	private Vector3 GetAccelerometer(Vector3 accelerator)
 	{
-		return accelerator - (calibratedAcceleration);
+		return accelerator - calibratedAcceleration;
 	}
 
 	#endregion

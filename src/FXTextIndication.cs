@@ -17,7 +17,7 @@ public class FXTextIndication : MonoBehaviour, IResetToDefaults
 		col = text.color;
 	}
 
-	public void Initialize(string message, float lifetTime = 1.5f, int fontSize = 30, Color? color = null)
+	public void Initialize(string message, float lifeTime = 1.5f, int fontSize = 30, Color? color = null)
 	{
 		if (color == null)
 		{
@@ -29,16 +29,16 @@ public class FXTextIndication : MonoBehaviour, IResetToDefaults
 		text.fontSize = fontSize;
 		text.color = (Color)color;
 		// Fades alpha from 1 to 0 over the lifetime and returns to the pool when done.
-		LeanTween.value(gameObject, SetTextAlpha, 1f, 0f, lifetTime).setOnComplete(OnIndicationComplete);
+		LeanTween.value(gameObject, SetTextAlpha, 1f, 0f, lifeTime).setOnComplete(OnIndicationComplete);
 		// Rises half a unit while fading; z is forced to 0.
-		LeanTween.move(gameObject, new Vector3(transform.position.x, transform.position.y + 0.5f, 0f), lifetTime);
+		LeanTween.move(gameObject, new Vector3(transform.position.x, transform.position.y + 0.5f, 0f), lifeTime);
 	}
 
-	public void Initialize(string message, Vector3 startPosWorldSpace, float lifetTime = 1.5f, int fontSize = 30, Color? color = null)
+	public void Initialize(string message, Vector3 startPosWorldSpace, float lifeTime = 1.5f, int fontSize = 30, Color? color = null)
 	{
 		// The position is set before the move tween so the rise starts from here.
 		gameObject.transform.position = startPosWorldSpace;
-		Initialize(message, lifetTime, fontSize, color);
+		Initialize(message, lifeTime, fontSize, color);
 	}
 
 	private void SetTextAlpha(float alpha)

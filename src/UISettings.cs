@@ -66,7 +66,7 @@ public class UISettings : MonoBehaviour {
 		SetSoundEffectsVolume(s);
 
 		int mute = PlayerPrefs.GetInt("MuteToggle", 0);
-		muteToggle.isOn = ((mute == 1) ? true : false);
+		muteToggle.isOn = mute == 1;
 		// Mute is applied on the master group by dropping it to -80 so the music and effect levels
 		// stay untouched.
 		masterMixer.SetFloat("masterVol", ((mute == 1) ? -80f : 0f));
@@ -126,8 +126,7 @@ public class UISettings : MonoBehaviour {
 		PlayerPrefs.SetFloat("SFXVolume", soundEffectControl.value);
 		PlayerPrefs.SetFloat("ControlSensitivity", SensitivitySlider.value);
 
-		int m = ((muteToggle.isOn) ? 1 : 0);
-		PlayerPrefs.SetInt("MuteToggle", m);
+		PlayerPrefs.SetInt("MuteToggle", muteToggle.isOn ? 1 : 0);
         PlayerPrefs.SetInt("InvertY", invertYToggle.isOn ? 1 : 0);
 
         PlayerPrefs.Save();
